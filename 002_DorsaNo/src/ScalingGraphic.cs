@@ -85,6 +85,11 @@ namespace DorsaNo {
 			get { return fHtOfView / ClientRectangle.Height;}
 		}
 
+		public ScalingGraphic() {
+			// This call is required by the Windows.Forms Designer.
+			InitializeComponent();
+		}
+
 		protected override void Dispose( bool disposing ) {
 			if( disposing ) {
 				if(components != null)

@@ -46,7 +46,8 @@ namespace DorsaNo
 
 		public virtual void ClearEVData()
 		{
-
+			m_EVData = new CEVCollection();
+			m_EVContours = new CEVContourCollection();
 		}
 
 
@@ -418,6 +419,14 @@ namespace DorsaNo
 				}
 			}
 			dotPen.Dispose();
+		}
+
+		protected void PaintSingleDot(PaintEventArgs e,float fX,float fY,Color colorDot,float fWidth,float fHeight)
+		{
+			// A filled ellipse centred on the point.
+			SolidBrush dotBrush = new SolidBrush(colorDot);
+			e.Graphics.FillEllipse(dotBrush,fX-fWidth/2,fY-fHeight/2,fWidth,fHeight);
+			dotBrush.Dispose();
 		}
 
 		private void PaintERainbow(PaintEventArgs e)

@@ -73,6 +73,22 @@ namespace FieldDrawForm
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
+		public Form1()
+		{
+			// Required for Windows Form Designer support
+			InitializeComponent();
+
+			strEPD100 = "EPD100";
+			strPROGRAMDESCRIPTION = "Electric Field and Voltage Display";
+			strSURFACEMICROSTRIP1B = rbSurfaceMicrostrip.Text;
+			strDIFFEDGECOUPLEDSURFACEMICROSTRIP1B = rbDiffSurfaceMicrostrip.Text;
+
+			// The solver reads and writes these two files in this folder.
+			m_strCurrentDirectory = Directory.GetCurrentDirectory();
+			m_strInputFile = m_strCurrentDirectory + @"\BEMImpDatain.txt";
+			m_strResultsFile = m_strCurrentDirectory + @"\Interalout.txt";
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
@@ -217,7 +233,7 @@ namespace FieldDrawForm
 			// tgFieldDisplay1
 			// 
 			this.tgFieldDisplay1.bShowLines = false;
-			this.tgFieldDisplay1.ePotDisplay = DorsaNo.TGFieldDisplay.eDisplayMethod.eDrawVoltageLines;
+			this.tgFieldDisplay1.ePotDisplay = DorsaNo.TGFieldDisplay.eDisplayMethod.VLines;
 			this.tgFieldDisplay1.fCoatAboveSubs = 0F;
 			this.tgFieldDisplay1.fCoatAboveTrace = 0F;
 			this.tgFieldDisplay1.fCoatBetweenTraces = 0F;
@@ -537,11 +553,11 @@ namespace FieldDrawForm
 			try
 			{
 				// The display-options group is hidden, so Voltage Contours stays checked and this
-				// normally draws voltage dots, overriding the designer's eDrawVoltageLines.
+				// normally draws voltage dots, overriding the designer's VLines.
 				if(radioButtonERainbow.Checked)
-					tgFieldDisplay1.ePotDisplay = TGFieldDisplay.eDisplayMethod.eColorEField;
+					tgFieldDisplay1.ePotDisplay = TGFieldDisplay.eDisplayMethod.ERainbow;
 				else
-					tgFieldDisplay1.ePotDisplay = TGFieldDisplay.eDisplayMethod.eDrawVoltageDots;
+					tgFieldDisplay1.ePotDisplay = TGFieldDisplay.eDisplayMethod.VDots;
 
 				// Order matters: the input file is written, then any old results file is deleted,
 				// so the polling in ReadInteraloutFileCalcEVData only finds a file written by this
@@ -833,6 +849,10 @@ namespace FieldDrawForm
 
 			tgFieldDisplay1.fMaxVerticalScaling = 4;
 			tgFieldDisplay1.fMinVerticalScaling = 1;
+
+			// The designer's scaling of 2 was clamped to 0 before these limits existed.
+			tgFieldDisplay1.fHorizScaling = 2;
+			tgFieldDisplay1.fVerticalScaling = 2;
 
 			tgFieldDisplay1.fWidthOfInfinitePlane = tgFieldDisplay1.fMaxWidthOfView;
 

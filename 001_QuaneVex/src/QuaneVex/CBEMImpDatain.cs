@@ -142,6 +142,7 @@ namespace QuaneVex
 					// Starts at -1 so the first line read counts as 0.
 					int nLineCount=-1;
 					int nNumber=0;
+					float fValue=0;
 					bool bSub1=false,bSub2=false;
 					// Stays -1 until the line-count label is found, so every line, including that
 					// label line, is treated as numeric data until then.
@@ -163,19 +164,21 @@ namespace QuaneVex
 							// Get the numbers
 							if(GetIntParameterIfInString(ref sLine,sConfigStr,out nNumber))
 								BEMCalcData.nTRConfig=nNumber;
-							else if(GetIntParameterIfInString(ref sLine,sTrackW1Str,out nNumber))
-								BEMCalcData.dTRWidthL=nNumber;
-							else if(GetIntParameterIfInString(ref sLine,sTrackW2Str,out nNumber))
-								BEMCalcData.dTRWidthU=nNumber;
-							else if(GetIntParameterIfInString(ref sLine,sTrackThStr,out nNumber))
-								BEMCalcData.dTRThickness=nNumber;
-							else if(GetIntParameterIfInString(ref sLine,sDiffSepStr,out nNumber))
-								BEMCalcData.dTRSeparation=nNumber;
-							else if(GetIntParameterIfInString(ref sLine,sCopTGSepStr,out nNumber))
-								BEMCalcData.dCopGndSep=nNumber;
-							else if(GetIntParameterIfInString(ref sLine,sSub1ThStr,out nNumber))
+							else if(GetIntParameterIfInString(ref sLine,sModeStr,out nNumber))
+								BEMCalcData.nMode=nNumber;
+							else if(GetFloatParameterIfInString(ref sLine,sTrackW1Str,out fValue))
+								BEMCalcData.dTRWidthL=fValue;
+							else if(GetFloatParameterIfInString(ref sLine,sTrackW2Str,out fValue))
+								BEMCalcData.dTRWidthU=fValue;
+							else if(GetFloatParameterIfInString(ref sLine,sTrackThStr,out fValue))
+								BEMCalcData.dTRThickness=fValue;
+							else if(GetFloatParameterIfInString(ref sLine,sDiffSepStr,out fValue))
+								BEMCalcData.dTRSeparation=fValue;
+							else if(GetFloatParameterIfInString(ref sLine,sCopTGSepStr,out fValue))
+								BEMCalcData.dCopGndSep=fValue;
+							else if(GetFloatParameterIfInString(ref sLine,sSub1ThStr,out fValue))
 							{
-								BEMCalcData.SubstrateThArr[0]=nNumber;
+								BEMCalcData.SubstrateThArr[0]=fValue;
 								bSub1=true;
 							}
 							else if(bSub1)
@@ -186,9 +189,9 @@ namespace QuaneVex
 								bSub1=!GetFloatParameterIfInString(ref sLine,sSubErStr,out fNumber);
 								BEMCalcData.SubstrateErArr[0]=fNumber;
 							}
-							else if(GetIntParameterIfInString(ref sLine,sSub2ThStr,out nNumber))
+							else if(GetFloatParameterIfInString(ref sLine,sSub2ThStr,out fValue))
 							{
-								BEMCalcData.SubstrateThArr[1]=nNumber;
+								BEMCalcData.SubstrateThArr[1]=fValue;
 								bSub2=true;
 							}
 							else if(bSub2)
