@@ -85,7 +85,7 @@ namespace FieldDrawForm.Tests
 				display.TGFieldDisplay_PreCalcPoints();
 
 				display.ClearEVData();
-				Assert.Equal(0, display.m_EVData.Count);
+				Assert.Empty(display.m_EVData);
 				Assert.Equal(0, Helpers.CountDifferentPixels(bmpStructure, Helpers.Render(display)));
 			}
 		}
