@@ -77,7 +77,8 @@ namespace ASFieldCalculation
 					double dLineR = bPair && dDirX < -1e-9 ? dCentreX / -dDirX : double.MaxValue;
 
 					double dStart = GetExitDistance(dTrace, dCentreX, dDirX, dDirY);
-					double dPhiStart = GetPotential(dCentreX + dStart * dDirX, m_dChargeY + dStart * dDirY);
+					double dGradX, dGradY;
+					double dPhiStart = GetPotential(dCentreX + dStart * dDirX, m_dChargeY + dStart * dDirY, out dGradX, out dGradY);
 					double dLastV = double.MaxValue;
 					for(double dR = dStart; ; dR *= dGROWTH)
 					{
@@ -90,11 +91,10 @@ namespace ASFieldCalculation
 						double dX = bLine ? 0 : dCentreX + dR * dDirX;
 						double dY = bPlane ? 0 : m_dChargeY + dR * dDirY;
 
-						double dV = dR == dStart ? 1 : GetPotential(dX, dY) / dPhiStart;
+						double dPhi = GetPotential(dX, dY, out dGradX, out dGradY);
+						double dV = dR == dStart ? 1 : dPhi / dPhiStart;
 						if(dV >= dLastV)
 							break;
-						double dGradX, dGradY;
-						GetPotentialGradient(dX, dY, out dGradX, out dGradY);
 						double dEx = -dGradX / dPhiStart;
 						double dEy = -dGradY / dPhiStart;
 						sw.WriteLine(nRadial.ToString(CultureInfo.InvariantCulture) + " " + ToText(dFileAngle) + " "
@@ -133,22 +133,11 @@ namespace ASFieldCalculation
 			return dExit;
 		}
 
-		// Sum over the charges of sign * ln(distance to image / distance to charge); 0 on the plane.
-		static double GetPotential(double dX, double dY)
+		// Sum over the charges of sign * ln(distance to image / distance to charge), 0 on the plane,
+		// and its gradient.
+		static double GetPotential(double dX, double dY, out double dGradX, out double dGradY)
 		{
 			double dPhi = 0;
-			for(int k = 0; k < m_dChargeX.Length; k++)
-			{
-				double dDX = dX - m_dChargeX[k];
-				double dToCharge = dDX * dDX + (dY - m_dChargeY) * (dY - m_dChargeY);
-				double dToImage = dDX * dDX + (dY + m_dChargeY) * (dY + m_dChargeY);
-				dPhi += m_dChargeSign[k] * 0.5 * Math.Log(dToImage / dToCharge);
-			}
-			return dPhi;
-		}
-
-		static void GetPotentialGradient(double dX, double dY, out double dGradX, out double dGradY)
-		{
 			dGradX = 0;
 			dGradY = 0;
 			for(int k = 0; k < m_dChargeX.Length; k++)
@@ -156,9 +145,11 @@ namespace ASFieldCalculation
 				double dDX = dX - m_dChargeX[k];
 				double dToCharge = dDX * dDX + (dY - m_dChargeY) * (dY - m_dChargeY);
 				double dToImage = dDX * dDX + (dY + m_dChargeY) * (dY + m_dChargeY);
+				dPhi += m_dChargeSign[k] * 0.5 * Math.Log(dToImage / dToCharge);
 				dGradX += m_dChargeSign[k] * (dDX / dToImage - dDX / dToCharge);
 				dGradY += m_dChargeSign[k] * ((dY + m_dChargeY) / dToImage - (dY - m_dChargeY) / dToCharge);
 			}
+			return dPhi;
 		}
 
 		// '.' decimals and a lower-case 'e', as CGenASFile.IsNumber wants them.
