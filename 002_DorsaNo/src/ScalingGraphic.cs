@@ -162,11 +162,11 @@ namespace DorsaNo {
 			ptMouseUp = this.PointToClient(System.Windows.Forms.Control.MousePosition);
 			int nMinX = 0, nMinY = 0;
 			nMinX = (m_ptMouseDown.X > ptMouseUp.X) ? ptMouseUp.X : m_ptMouseDown.X;
-			nMinY = (m_ptMouseDown.Y > ptMouseUp.X) ? m_ptMouseDown.Y : ptMouseUp.Y;
+			nMinY = (m_ptMouseDown.Y > ptMouseUp.Y) ? ptMouseUp.Y : m_ptMouseDown.Y;
 
 			int nMaxX = 0, nMaxY = 0;
 			nMaxX = (m_ptMouseDown.X > ptMouseUp.X) ? m_ptMouseDown.X : ptMouseUp.X;
-			nMaxY = (m_ptMouseDown.Y > ptMouseUp.X) ? ptMouseUp.Y : m_ptMouseDown.Y;
+			nMaxY = (m_ptMouseDown.Y > ptMouseUp.Y) ? m_ptMouseDown.Y : ptMouseUp.Y;
 
 			float fMouseXDelta = 0.0f, fMouseYDelta = 0.0f;
 			fMouseXDelta = (nMaxX - nMinX);
@@ -182,8 +182,10 @@ namespace DorsaNo {
 
 			SetPictureCentre(nMouseCentreX, nMouseCentreY);
 
-			if(bScale)
+			if(bScale) {
 				fHorizScaling *= fMouseXScaling;
+				fVerticalScaling *= fMouseYScaling;
+			}
 
 			Invalidate();//redraw of window is needed
 		}

@@ -31,6 +31,7 @@ namespace DorsaNo
 		Color [] m_arrayColors = new System.Drawing.Color[nNUMRAINBOWCOLORS];
 		public CEVCollection m_EVData = new CEVCollection();
 		CEVContourCollection m_EVContours = new CEVContourCollection();
+		bool m_bContoursSmoothed = false;
 		#endregion
 
 		#region Constructor
@@ -179,9 +180,8 @@ namespace DorsaNo
 
 			
 			// Log10 of the field strength, shifted down by 2 and scaled by 5, sets both pen width
-			// and arrow length. A strength of 1000 gives 5; 100 gives 0; below 100 the width goes
-			// negative.
-			fStrength = (float)(5 * (Math.Log10(fStrength) - 2)); 
+			// and arrow length. A strength of 1000 gives 5; 100 and below give 0.
+			fStrength = Math.Max(0f, (float)(5 * (Math.Log10(fStrength) - 2))); 
 
 			Pen dotPen = new Pen(colorArrow,fDotSize*fStrength);
 			dotPen.StartCap = LineCap.ArrowAnchor;
@@ -369,6 +369,7 @@ namespace DorsaNo
 			{
 				m_EVContours.Clear();
 			}
+			m_bContoursSmoothed = false;
 			// Any previous contours are cleared first, so that each call rebuilds them from the
 			// current m_EVData.
 			m_EVContours.ExtractContours(m_EVData,nNUMCONTOURLINES,bSecondTrace);
@@ -386,12 +387,13 @@ namespace DorsaNo
 				return;
 			}
 
-			if(bLines)
+			if(bLines && !m_bContoursSmoothed)
 			{
 				
-				// Smoothing changes the stored contour arrays in place, and it runs again on every
-				// line-mode paint.
+				// Smoothing changes the stored contour arrays in place, so it runs once for each
+				// set of contours.
 				m_EVContours.SmoothpointsarrContours();
+				m_bContoursSmoothed = true;
 			}
 			PaintContours(e, m_EVContours.pointsarrContours, m_EVContours.pointsarrContours.Length,Color.White,fDotSize,bLines);
 		}
@@ -443,21 +445,17 @@ namespace DorsaNo
 				// This value replaces the one computed just above it. A field of 100 gives index
 				// 2, and 10 gives 0. Smaller fields also land near 0 because of Abs.
 				nIndex = Math.Abs((int)((Math.Log10(m_EVData[i2].fEField)-1)*2.8));
-				// An index above 9 is clamped to 9, but only the else branch paints. Points with
-				// very strong fields are never drawn.
+				// An index above 9 is clamped to 9, so points with very strong fields take the top
+				// colour.
 				if(nIndex > 9)
 				{
 					nIndex = 9;
 				}
-				else
-				{
-					// Dots are painted at X and at -X to mirror the half-plane data.
-					PaintSingleDot(e,m_EVData[i2].ptCoord.X,m_EVData[i2].ptCoord.Y,
-												m_arrayColors[nIndex],fWdtSize,fHtdSize);
-					PaintSingleDot(e,-m_EVData[i2].ptCoord.X,m_EVData[i2].ptCoord.Y,
-						m_arrayColors[nIndex],fWdtSize,fHtdSize);
-							
-				}
+				// Dots are painted at X and at -X to mirror the half-plane data.
+				PaintSingleDot(e,m_EVData[i2].ptCoord.X,m_EVData[i2].ptCoord.Y,
+											m_arrayColors[nIndex],fWdtSize,fHtdSize);
+				PaintSingleDot(e,-m_EVData[i2].ptCoord.X,m_EVData[i2].ptCoord.Y,
+					m_arrayColors[nIndex],fWdtSize,fHtdSize);
 
 			}
 		}

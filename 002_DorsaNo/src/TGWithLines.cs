@@ -33,6 +33,7 @@ namespace DorsaNo
 				{
 					components.Dispose();
 				}
+				m_penSmall.Dispose();
 			}
 			base.Dispose( disposing );
 		}

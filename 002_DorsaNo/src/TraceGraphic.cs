@@ -387,6 +387,7 @@ namespace DorsaNo
 
             r.Inflate(-1, -1);
             g.FillRectangle(colorGrad1, r);
+            colorGrad1.Dispose();
         }
 
         //==================================================================
@@ -533,6 +534,7 @@ namespace DorsaNo
             points[2] = new PointF((fExtraWidth / 2 + fWidth2), -fHeight);
             points[3] = new PointF(fWidth1, 0);
             e.Graphics.FillPolygon(colorGrad1, points, FillMode.Winding);
+            colorGrad1.Dispose();
         }
         protected void PaintTriangles(PaintEventArgs e)
         {
@@ -554,6 +556,7 @@ namespace DorsaNo
         {
             using (GraphicsPath path = new GraphicsPath())
             {
+                path.AddPolygon(pointsOfTriangle);
                 PathGradientBrush pthGrBrush =
                 new PathGradientBrush(path);
                 pthGrBrush.CenterPoint = pointsOfTriangle[0];

@@ -116,6 +116,11 @@ namespace FieldDrawForm.Tests
 				Assert.Equal(5.5, cRead.BEMCalcData.dTRWidthU, 5);
 				Assert.Equal(4.5, cRead.BEMCalcData.SubstrateThArr[0], 5);
 				Assert.Equal(bPair ? 8 : 0, cRead.BEMCalcData.dTRSeparation, 5);
+
+				// A dimension cleared or no number writes no input file.
+				Helpers.Get<TextBox>(form, bPair ? "textBoxS1" : "textBoxEr1").Text = bPair ? "" : "4.2x";
+				Assert.False((bool)Helpers.Call(form, "CreateImpFile", strInputFile));
+				Assert.False(File.Exists(strInputFile));
 			}
 		}
 

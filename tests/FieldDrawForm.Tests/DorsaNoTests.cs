@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Windows.Forms;
 using DorsaNo;
 using DorsaNo.EFieldVoltage;
 using Xunit;
@@ -47,6 +48,12 @@ namespace FieldDrawForm.Tests
 				withLines.bShowLines = false;
 				Assert.True(Helpers.CountDifferentPixels(bmpLines, Helpers.Render(withLines)) > 50);
 				Assert.Equal(0, Helpers.CountDifferentPixels(bmp, Helpers.Render(withLines)));
+
+				// Triangles are filled from their first corner out.
+				using(Graphics g = Graphics.FromImage(bmp))
+					Helpers.Call(graphic, "PaintTriangle", new PaintEventArgs(g, graphic.ClientRectangle),
+						new[] {new PointF(10, 10), new PointF(60, 10), new PointF(10, 60)});
+				Assert.True(bmp.GetPixel(20, 20).G > 100, "triangle " + bmp.GetPixel(20, 20));
 			}
 		}
 
@@ -70,7 +77,33 @@ namespace FieldDrawForm.Tests
 				Bitmap bmpStructure = Helpers.Render(display);
 
 				display.ePotDisplay = eMethod;
-				Assert.True(Helpers.CountDifferentPixels(bmpStructure, Helpers.Render(display)) > 20);
+				Bitmap bmpField = Helpers.Render(display);
+				Assert.True(Helpers.CountDifferentPixels(bmpStructure, bmpField) > 20);
+				// A repaint draws the same picture.
+				Assert.Equal(0, Helpers.CountDifferentPixels(bmpField, Helpers.Render(display)));
+			}
+		}
+
+		[Fact]
+		public void FieldDisplayDrawsTheStrongestFieldAndAWeakFieldsShortArrow()
+		{
+			using(TGFieldDisplay display = MakeGraphic<TGFieldDisplay>())
+			{
+				display.ePotDisplay = TGFieldDisplay.eDisplayMethod.None;
+				Bitmap bmpStructure = Helpers.Render(display);
+
+				// A field past the top of the rainbow takes its top colour.
+				display.m_EVData.AddPoint(3, -7.5f, 1, 1e5f, 0, 1e5f);
+				display.ePotDisplay = TGFieldDisplay.eDisplayMethod.ERainbow;
+				Assert.True(Helpers.CountDifferentPixels(bmpStructure, Helpers.Render(display)) > 0);
+
+				// A field below 100 gets the shortest arrow, a few pixels long.
+				display.ClearEVData();
+				int n = display.m_EVData.AddPoint(3, -7.5f, 1, 10, 0, 10);
+				display.m_EVData[n].fAngle = 45;
+				display.ePotDisplay = TGFieldDisplay.eDisplayMethod.Arrows2;
+				int nPixels = Helpers.CountDifferentPixels(bmpStructure, Helpers.Render(display));
+				Assert.True(nPixels > 0 && nPixels < 60, nPixels.ToString());
 			}
 		}
 
@@ -133,6 +166,26 @@ namespace FieldDrawForm.Tests
 			contours.ExtractContours(data, 4, true);
 			Assert.Equal(8, contours.pointsarrContours.Length);
 			Assert.Equal(-contours.pointsarrContours[3][0].X, contours.pointsarrContours[7][0].X);
+
+			// Two radials that never reach 1 V, the second ending above 0.25 V: contours of no,
+			// two and one point.
+			data = new CEVCollection();
+			float[][] fRadialVoltages = {new[] {0.9f, 0.75f, 0.35f, 0.05f}, new[] {0.9f, 0.6f, 0.3f}};
+			for(int nRadial = 1; nRadial <= 2; nRadial++)
+			{
+				for(int k = 0; k < fRadialVoltages[nRadial - 1].Length; k++)
+				{
+					int n = data.AddPoint(nRadial * (k + 1), -10 * k, fRadialVoltages[nRadial - 1][k], 0, 0, 10);
+					data[n].nRadial = nRadial;
+				}
+			}
+			contours = new CEVContourCollection();
+			contours.ExtractContours(data, 4, false);
+			Assert.Equal(new[] {0, 2, 2, 1}, contours.pointsarrContours.Select(pts => pts.Length));
+			PointF[] ptsBefore = (PointF[])contours.pointsarrContours[1].Clone();
+			contours.SmoothpointsarrContours();
+			Assert.Equal((ptsBefore[0].X + 2 * ptsBefore[1].X) / 3, contours.pointsarrContours[1][0].X, 4);
+			Assert.Equal(4 - 2 / 3f, contours.pointsarrContours[3][0].X, 4);
 		}
 	}
 }

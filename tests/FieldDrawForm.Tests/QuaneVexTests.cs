@@ -48,6 +48,41 @@ namespace FieldDrawForm.Tests
 			Assert.Equal(5.2f, cRead.fSubB1, 5);
 			Assert.Equal(2.1f, cRead.fPlaneB1, 5);
 			Assert.Equal(0, cRead.fSubA1);
+
+			// Each solder mask height has its own line.
+			cWritten.BEMCalcData.dSMaskHtArr = new[] {0.1, 0.2, 0.3, 0, 0};
+			Assert.True(cWritten.CreateBEMImpDatain(strFile));
+			string[] strLines = File.ReadAllLines(strFile);
+			Assert.Contains("Solder_mask....thick_above_track, 0.1", strLines);
+			Assert.Contains("...........thick_above_substrate, 0.2", strLines);
+			Assert.Contains("............thick_between_tracks, 0.3", strLines);
+			File.Delete(strFile);
+			// A file that can't be written is reported.
+			Assert.False(cWritten.CreateBEMImpDatain(Path.Combine(strFile, "BEMImpDatain.txt")));
+		}
+
+		[Fact]
+		public void BEMImpDatainPassesOverAValueThatIsNoNumberOfItsKind()
+		{
+			string strFile = Path.GetTempFileName();
+			CBEMImpDatain cWritten = new CBEMImpDatain();
+			cWritten.BEMCalcData.InitBEMCalcData();
+			cWritten.BEMCalcData.nTRConfig = CBEMCalcData.nSURFACEMICROSTRIP1B;
+			cWritten.BEMCalcData.dTRWidthL = 6;
+			cWritten.BEMCalcData.SubstrateThArr[0] = 5;
+			Assert.True(cWritten.CreateBEMImpDatain(strFile));
+			string[] strLines = File.ReadAllLines(strFile);
+			// A mode with a decimal point, and a separation left blank but for spaces.
+			strLines[4] = "Single(0).Odd(1).or.Even(2)....., 1.0";
+			strLines[8] = "Diff_track_separation...........,    ";
+			File.WriteAllLines(strFile, strLines);
+
+			CBEMImpDatain cRead = new CBEMImpDatain();
+			Assert.True(cRead.ReadBEMImpDatain(strFile));
+			File.Delete(strFile);
+			Assert.Equal(0, cRead.BEMCalcData.nMode);
+			Assert.Equal(6, cRead.BEMCalcData.dTRWidthL, 5);
+			Assert.Equal(5, cRead.BEMCalcData.SubstrateThArr[0], 5);
 		}
 
 		[Fact]

@@ -562,7 +562,11 @@ namespace FieldDrawForm
 				// Order matters: the input file is written, then any old results file is deleted,
 				// so the polling in ReadInteraloutFileCalcEVData only finds a file written by this
 				// run.
-				CreateImpFile(m_strInputFile);
+				if(!CreateImpFile(m_strInputFile))
+				{
+					labelStatus.Text = "cannot create input file";
+					return;
+				}
 
 				labelStatus.Text = "calculating...";
 				FileInfo fTemp = new FileInfo(m_strResultsFile);
@@ -701,17 +705,18 @@ namespace FieldDrawForm
 				cBEMImpDatain.BEMCalcData.nMode = 0;
 			}
 
-			// double.Parse uses the current culture; empty or non-numeric text throws out of
-			// buttonRun_Click after its finally block has run.
-			cBEMImpDatain.BEMCalcData.dTRWidthL = double.Parse(textBoxW1.Text);
-			cBEMImpDatain.BEMCalcData.dTRWidthU = double.Parse(textBoxW2.Text);
-			cBEMImpDatain.BEMCalcData.dTRThickness =  double.Parse(textBoxT1.Text);
-			cBEMImpDatain.BEMCalcData.dTRSeparation = double.Parse(textBoxS1.Text);
+			// double.TryParse uses the current culture; empty or non-numeric text writes no file.
+			if(!double.TryParse(textBoxW1.Text,out cBEMImpDatain.BEMCalcData.dTRWidthL)
+				|| !double.TryParse(textBoxW2.Text,out cBEMImpDatain.BEMCalcData.dTRWidthU)
+				|| !double.TryParse(textBoxT1.Text,out cBEMImpDatain.BEMCalcData.dTRThickness)
+				|| !double.TryParse(textBoxS1.Text,out cBEMImpDatain.BEMCalcData.dTRSeparation))
+				return false;
 
 			// Only substrate index 0 is filled.
 			cBEMImpDatain.BEMCalcData.nSubstrates = 1;
-			cBEMImpDatain.BEMCalcData.SubstrateErArr[0] =  double.Parse(textBoxEr1.Text);
-			cBEMImpDatain.BEMCalcData.SubstrateThArr[0] = double.Parse(textBoxH1.Text);
+			if(!double.TryParse(textBoxEr1.Text,out cBEMImpDatain.BEMCalcData.SubstrateErArr[0])
+				|| !double.TryParse(textBoxH1.Text,out cBEMImpDatain.BEMCalcData.SubstrateThArr[0]))
+				return false;
 
 			cBEMImpDatain.RedistributeSubsDataIntoAB();
 
@@ -738,9 +743,7 @@ namespace FieldDrawForm
 			// The infinite plane is drawn as wide as the widest view.
 			tgFieldDisplay1.fWidthOfInfinitePlane = tgFieldDisplay1.fMaxWidthOfView;
 	
-			cBEMImpDatain.CreateBEMImpDatain(sFilename);
-
-			return true;
+			return cBEMImpDatain.CreateBEMImpDatain(sFilename);
 		}
 
 		private void Delay(int nDelayms)

@@ -289,8 +289,8 @@ namespace QuaneVex
 
 					// Solder mask
 					sw.WriteLine(sSMThTrackStr + BEMCalcData.dSMaskHtArr[0].ToString(m_myCInfo.NumberFormat));
-					sw.WriteLine(sSMThSubsStr + BEMCalcData.dSMaskHtArr[0].ToString(m_myCInfo.NumberFormat));
-					sw.WriteLine(SMThBetweenStr + BEMCalcData.dSMaskHtArr[0].ToString(m_myCInfo.NumberFormat));
+					sw.WriteLine(sSMThSubsStr + BEMCalcData.dSMaskHtArr[1].ToString(m_myCInfo.NumberFormat));
+					sw.WriteLine(SMThBetweenStr + BEMCalcData.dSMaskHtArr[2].ToString(m_myCInfo.NumberFormat));
 					// The mask Er reuses the substrate Er label, so the reader's Er matching can
 					// pick it up.
 					sw.WriteLine(sSubErStr + BEMCalcData.dSMaskEr.ToString(m_myCInfo.NumberFormat));
@@ -316,6 +316,7 @@ namespace QuaneVex
 			}
 			catch
 			{
+				return false;
 			}
 
 			return true;

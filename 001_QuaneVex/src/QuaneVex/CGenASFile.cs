@@ -36,9 +36,8 @@ namespace QuaneVex
 				return false;
 			}
 
-			// Convert the string to float
-			fValue =  float.Parse(sStr,m_myCInfo.NumberFormat);
-			return true;
+			// Convert the string to float; a sign, point or exponent alone is no number
+			return float.TryParse(sStr,NumberStyles.Float,m_myCInfo.NumberFormat,out fValue);
 		}
 
 
@@ -58,10 +57,8 @@ namespace QuaneVex
 				return false;
 			}
 
-			// Convert the string to int
-			nValue = int.Parse(sStr);
-
-			return true;
+			// Convert the string to int; a decimal point or exponent makes it no int
+			return int.TryParse(sStr,out nValue);
 		}
 
 
@@ -70,8 +67,8 @@ namespace QuaneVex
 		{
 			sSubstring="";
 
-			// deal with empty string
-			if(sString.Length<=0)
+			// deal with empty string, or one of blanks only
+			if(sString.TrimStart(new char[]{' '}).Length<=0)
 			{
 				return false;
 			}
@@ -136,17 +133,14 @@ namespace QuaneVex
 		// This checks the line for the specified substring and removes it
 		protected bool LineStartsWith(ref string sString, string sReference)
 		{
-			// Replacement for the removed reference
-			string sEmpty="";
-
 			// StartsWith without a comparison argument uses the current culture.
 			if(!sString.StartsWith(sReference))
 			{
 				return false;
 			}
 
-			// Remove the substring
-			sString= sString.Replace(sReference,sEmpty);
+			// Remove the substring from the start only
+			sString= sString.Remove(0,sReference.Length);
 			return true;
 		}
 

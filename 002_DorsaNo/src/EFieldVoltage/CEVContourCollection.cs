@@ -61,6 +61,9 @@ namespace DorsaNo.EFieldVoltage {
         int indexReading = i;
         int indexWriting = nMidPointStart;
         for (int j = 0; j < nMaxPt; j++) {
+          // A contour of fewer points than the filter wraps its starting indexes more than once.
+          indexWriting %= nMaxPt;
+          indexReading %= nMaxPt;
           ptsTemp[indexWriting].X += pointsContour[indexReading].X;
           ptsTemp[indexWriting].Y += pointsContour[indexReading].Y;
           if ((++indexWriting) >= nMaxPt) {
@@ -106,9 +109,9 @@ namespace DorsaNo.EFieldVoltage {
           }
         } else {
           // The single trace holds the contour forward then mirrored backwards, without repeating
-          // the last point; 5 points give 8 entries, and a single point gives 0 entries and an
-          // out-of-range write.
-          int numPointsArray = (numPtsThisContour - 1) * 2;   // each PointsArray is one spatial contour, but needs to contain coordinates for double direction of travel
+          // the last point; 5 points give 8 entries, while one or two points, or none, are held as
+          // they are.
+          int numPointsArray = System.Math.Max(numPtsThisContour, (numPtsThisContour - 1) * 2);   // each PointsArray is one spatial contour, but needs to contain coordinates for double direction of travel
           pointsarrContours[nContour] = new PointF[numPointsArray];
           int j = 0;
           for (int i = 0; i < this.Count; i++) {
