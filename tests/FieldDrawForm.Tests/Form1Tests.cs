@@ -89,7 +89,7 @@ namespace FieldDrawForm.Tests
 				Assert.Contains("01 January 0001", strAbout);
 				Assert.Contains("Days remaining: 0", strAbout);
 				Assert.Contains("DorsaNo " + typeof(TGFieldDisplay).Assembly.GetName().Version, strAbout);
-				Assert.Contains("UsefulForms " + typeof(PolarUsefulForms.CAboutForm).Assembly.GetName().Version, strAbout);
+				Assert.Contains("PolarUsefulForms " + typeof(PolarUsefulForms.CAboutForm).Assembly.GetName().Version, strAbout);
 			}
 		}
 
