@@ -296,12 +296,12 @@ namespace DorsaNo
 			float fDotSize = fDotConstWidth<fDotConstHt?fDotConstWidth:fDotConstHt;
 
 			CEVContourCollection tempArrowPoints = new CEVContourCollection();
-			tempArrowPoints.ExtractContours(m_EVData,10,bSecondTrace);
+			tempArrowPoints.ExtractContours(m_EVData,nNUMCONTOURLINES,bSecondTrace);
 
 
 			CEVCollection useThesePoints = new CEVCollection();
 			// Contour 0 is skipped. Only levels 1 through 9 of the 10 extracted levels get arrows.
-			for(int nContour=1;nContour<10;nContour++)
+			for(int nContour=1;nContour<nNUMCONTOURLINES;nContour++)
 			{
 				bool bFirstTime = true;
 				float fLastX = 0f;

@@ -688,9 +688,7 @@ namespace FieldDrawForm
 			
 			cBEMImpDatain.BEMCalcData.InitBEMCalcData();
 			cBEMImpDatain.BEMCalcData.nTRConfig = GetConfigFromRadioButtons();
-			// 11 is single surface microstrip and 111 is edge-coupled, as returned by
-			// GetConfigFromRadioButtons.
-			if(cBEMImpDatain.BEMCalcData.nTRConfig==11)
+			if(cBEMImpDatain.BEMCalcData.nTRConfig==CBEMCalcData.nSURFACEMICROSTRIP1B)
 				tgFieldDisplay1.strComment = strSURFACEMICROSTRIP1B;
 			else
 				tgFieldDisplay1.strComment = strDIFFEDGECOUPLEDSURFACEMICROSTRIP1B;
@@ -767,13 +765,10 @@ namespace FieldDrawForm
 
 		private int GetConfigFromRadioButtons()
 		{
-			const int nSurfaceMicrostrip1B = 11;
-			const int nDiffSurfaceMicrostrip1B = 111;
-
 			if(rbDiffSurfaceMicrostrip.Checked)
-				return nDiffSurfaceMicrostrip1B;
+				return CBEMCalcData.nDIFFEDGECOUPLEDSURFACEMICROSTRIP1B;
 			else
-				return nSurfaceMicrostrip1B;
+				return CBEMCalcData.nSURFACEMICROSTRIP1B;
 		}
 
 		private void rbDiffSurfaceMicrostrip_CheckedChanged(object sender, System.EventArgs e)
