@@ -108,8 +108,7 @@ namespace DorsaNo {
 		}
 
 		private void ScalingGraphic_Paint(object sender, System.Windows.Forms.PaintEventArgs e) {
-			Graphics grfx = e.Graphics;
-			grfx.FillRectangle(System.Drawing.Brushes.Black , ClientRectangle);
+			e.Graphics.FillRectangle(System.Drawing.Brushes.Black , ClientRectangle);
 
 			// Each transform call prepends, so drawing coordinates are scaled first, then rotated,
 			// then moved to the centre plus offset. Reordering these calls moves the origin or the
@@ -136,10 +135,8 @@ namespace DorsaNo {
 		}		
 
 		private void SetPictureCentre(int nCentreX, int nCentreY) {
-			float fDeltaX = 0.0f;
-			float fDeltaY = 0.0f;
-			fDeltaX += (ClientRectangle.Width/2) - nCentreX;
-			fDeltaY += (ClientRectangle.Height/2) - nCentreY;
+			float fDeltaX = (ClientRectangle.Width/2) - nCentreX;
+			float fDeltaY = (ClientRectangle.Height/2) - nCentreY;
 			fDeltaX *= fHorizScaling;
 			fDeltaY *= fVerticalScaling;
 			// The cast truncates toward zero, so fractional pixels are lost on each recentre.
@@ -158,27 +155,22 @@ namespace DorsaNo {
 		}
 
 		private void CentreAndScale(object sender, System.Windows.Forms.MouseEventArgs e, bool bScale) {
-			Point ptMouseUp = new System.Drawing.Point(0, 0);
-			ptMouseUp = this.PointToClient(System.Windows.Forms.Control.MousePosition);
-			int nMinX = 0, nMinY = 0;
-			nMinX = (m_ptMouseDown.X > ptMouseUp.X) ? ptMouseUp.X : m_ptMouseDown.X;
-			nMinY = (m_ptMouseDown.Y > ptMouseUp.Y) ? ptMouseUp.Y : m_ptMouseDown.Y;
+			Point ptMouseUp = this.PointToClient(System.Windows.Forms.Control.MousePosition);
+			int nMinX = (m_ptMouseDown.X > ptMouseUp.X) ? ptMouseUp.X : m_ptMouseDown.X;
+			int nMinY = (m_ptMouseDown.Y > ptMouseUp.Y) ? ptMouseUp.Y : m_ptMouseDown.Y;
 
-			int nMaxX = 0, nMaxY = 0;
-			nMaxX = (m_ptMouseDown.X > ptMouseUp.X) ? m_ptMouseDown.X : ptMouseUp.X;
-			nMaxY = (m_ptMouseDown.Y > ptMouseUp.Y) ? m_ptMouseDown.Y : ptMouseUp.Y;
+			int nMaxX = (m_ptMouseDown.X > ptMouseUp.X) ? m_ptMouseDown.X : ptMouseUp.X;
+			int nMaxY = (m_ptMouseDown.Y > ptMouseUp.Y) ? m_ptMouseDown.Y : ptMouseUp.Y;
 
-			float fMouseXDelta = 0.0f, fMouseYDelta = 0.0f;
-			fMouseXDelta = (nMaxX - nMinX);
-			fMouseYDelta = (nMaxY - nMinY);
+			float fMouseXDelta = (nMaxX - nMinX);
+			float fMouseYDelta = (nMaxY - nMinY);
 
 			// A zero-length drag keeps the factor at 1 rather than collapsing the scaling to 0.
 			float fMouseXScaling = (nMaxX == nMinX) ? 1.0f : fMouseXDelta / ClientRectangle.Width;
 			float fMouseYScaling = (nMaxY == nMinY) ? 1.0f : fMouseYDelta / ClientRectangle.Height;
 
-			int nMouseCentreX = 0, nMouseCentreY = 0;
-			nMouseCentreX = nMinX + (int)(fMouseXDelta/2.0f);
-			nMouseCentreY = nMinY + ((nMaxY - nMinY)/2);
+			int nMouseCentreX = nMinX + (int)(fMouseXDelta/2.0f);
+			int nMouseCentreY = nMinY + ((nMaxY - nMinY)/2);
 
 			SetPictureCentre(nMouseCentreX, nMouseCentreY);
 

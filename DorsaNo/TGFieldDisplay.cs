@@ -105,8 +105,7 @@ namespace DorsaNo
 		}
 		private void TGFieldDisplay_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
-			GraphicsState SaveGraphics = null;
-			SaveGraphics = e.Graphics.Save();
+			GraphicsState SaveGraphics = e.Graphics.Save();
 			// The origin is shifted so that every mode draws relative to the reference plane. The
 			// saved state is restored at the end of Paint.
 			e.Graphics.TranslateTransform(0,fHtsBelow-fPlaneB1);
@@ -186,11 +185,11 @@ namespace DorsaNo
 			Pen dotPen = new Pen(colorArrow,fDotSize*fStrength);
 			dotPen.StartCap = LineCap.ArrowAnchor;
 
-			double dL = (double)(5.0f*fDotConstWidth + fStrength);
+			double dL = 5.0f*fDotConstWidth + fStrength;
 			// Atan of Ey/Ex keeps the angle within -90..90 degrees, so the arrow direction comes
 			// from bFrom rather than from the signs of the components. When fX2 is zero nothing is
 			// drawn.
-			double dA = Math.Atan((double)(fY2/fX2));
+			double dA = Math.Atan(fY2/fX2);
 			float fAdjX = (float)(dL*Math.Cos(dA));
 			float fAdjY = (float)(dL * Math.Sin(dA));
 			
@@ -201,11 +200,11 @@ namespace DorsaNo
 				{
 					// With bFrom set, the line starts on the +X side, and the start cap puts the
 					// arrowhead there. The Y terms mirror the offset about fY1.
-					e.Graphics.DrawLine(dotPen,fX1 + fAdjX,fY1 -fAdjY,fX1 -fAdjX ,fY1 -(-fAdjY));
+					e.Graphics.DrawLine(dotPen,fX1 + fAdjX,fY1 -fAdjY,fX1 -fAdjX ,fY1 + fAdjY);
 				}
 				else
 				{
-					e.Graphics.DrawLine(dotPen,fX1 - fAdjX,fY1 -fAdjY,fX1 + fAdjX,fY1 -(-fAdjY));
+					e.Graphics.DrawLine(dotPen,fX1 - fAdjX,fY1 -fAdjY,fX1 + fAdjX,fY1 + fAdjY);
 				}
 			
 			}
@@ -214,8 +213,7 @@ namespace DorsaNo
 		protected void PaintArrow90Rotate(PaintEventArgs e,float fX1,float fY1,Color colorArrow,float fX2,float fY2,float fStrength)
 		{
 
-			GraphicsState SaveGraphics = null;
-			SaveGraphics = e.Graphics.Save();
+			GraphicsState SaveGraphics = e.Graphics.Save();
 
 			float fDotSize = fDotConstWidth<fDotConstHt?fDotConstWidth:fDotConstHt;
 			
@@ -313,7 +311,6 @@ namespace DorsaNo
 						// Points whose angle is within 1 degree of zero are left out.
 						if(Math.Abs(tempArrowPoints[i].fAngle) >1)
 						{
-							int nAngle = Math.Abs((int)tempArrowPoints[i].fAngle);
 							float fX =tempArrowPoints[i].ptCoord.X;
 							float fY =tempArrowPoints[i].ptCoord.Y;
 							float fOffset = Offset(fX,fY,fLastX,fLastY);
@@ -322,7 +319,6 @@ namespace DorsaNo
 							// qualifying point on each contour is always kept.
 							if(fOffset > fDotSize *35 || bFirstTime)
 							{
-								float fAngle = tempArrowPoints[i].fEyField;
 								useThesePoints.AddPoint(fX,fY,0,tempArrowPoints[i].fExField,
 									tempArrowPoints[i].fEyField,
 									tempArrowPoints[i].fEField);
@@ -359,7 +355,7 @@ namespace DorsaNo
 			float fdX = fX1 - fX2;
 			float fdY = fY1 - fY2;
 
-			return (float)Math.Sqrt((double)(fdX * fdX + fdY * fdY));
+			return (float)Math.Sqrt(fdX * fdX + fdY * fdY);
 		}
 
 
@@ -439,12 +435,9 @@ namespace DorsaNo
 
 			for(int i2=0;i2<m_EVData.Count;i2++)
 			{
-				int nIndex;
-				
-				nIndex = Math.Abs((int)(Math.Log10(m_EVData[i2].fEField)*2.35));
-				// This value replaces the one computed just above it. A field of 100 gives index
-				// 2, and 10 gives 0. Smaller fields also land near 0 because of Abs.
-				nIndex = Math.Abs((int)((Math.Log10(m_EVData[i2].fEField)-1)*2.8));
+				// A field of 100 gives index 2, and 10 gives 0. Smaller fields also land near 0
+				// because of Abs.
+				int nIndex = Math.Abs((int)((Math.Log10(m_EVData[i2].fEField)-1)*2.8));
 				// An index above 9 is clamped to 9, so points with very strong fields take the top
 				// colour.
 				if(nIndex > 9)
@@ -497,7 +490,6 @@ namespace DorsaNo
 		{
 
 			m_EVData.nMaxVoltageScale = 7;
-			float fDotSize = fDotConstWidth<fDotConstHt?fDotConstWidth:fDotConstHt;
 			for(int i2=0;i2<m_EVData.Count;i2++)
 			{
 				// The voltage is scaled to 0..7 and shifted by 2, so it picks from palette entries

@@ -111,8 +111,8 @@ namespace DorsaNo
             // Moving the origin to the right end of the measure lets the right arrowhead use the
             // same offsets as the left one, with the x direction reversed.
             e.Graphics.TranslateTransform(fXOffset, fValue);
-            e.Graphics.DrawLine(m_penSmall, 0, 0, (-0.2f), ((+0.9f)));
-            e.Graphics.DrawLine(m_penSmall, 0, 0, (-0.2f), ((-0.9f)));
+            e.Graphics.DrawLine(m_penSmall, 0, 0, -0.2f, 0.9f);
+            e.Graphics.DrawLine(m_penSmall, 0, 0, -0.2f, -0.9f);
 
             e.Graphics.Restore(gs);
         }

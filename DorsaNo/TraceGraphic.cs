@@ -95,7 +95,6 @@ namespace DorsaNo
 
         private void TraceGraphic_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
-            Graphics graphics = e.Graphics;
             // Saving the state lets the transforms from BeginPaint, EndPaint and the paint helpers
             // be undone after each paint.
             GraphicsState gs = e.Graphics.Save();
@@ -231,23 +230,17 @@ namespace DorsaNo
         }
     protected void PaintCoating(PaintEventArgs e)
     {
-        Color colorStart = new Color();
-        Color colorStop = new Color();
-
         //
         // Red = Dielectric at start of trace.
         // Turquoise (not Cyan) = Dielectric at end of trace.
         //
-        colorStop = Color.Turquoise;
-        colorStart = Color.Red;    // From edge of construction lines to initial dieletric thickness.
+        Color colorStop = Color.Turquoise;
+        Color colorStart = Color.Red;    // From edge of construction lines to initial dieletric thickness.
 
         LinearGradientBrush colorGrad1 = new LinearGradientBrush(
         new System.Drawing.Rectangle(new Point(0, 0), new Size(2 * this.ClientRectangle.Width, 10)),
         colorStart, colorStop, LinearGradientMode.Vertical);
         // Draw dialectric above trace.
-
-        Point[] pts = new Point[50];
-
 
         using (GraphicsPath path = new GraphicsPath())
         {
@@ -272,17 +265,10 @@ namespace DorsaNo
 
             protected void PaintSubstratesAndPlanes(PaintEventArgs e)
     {
-        Color colorStart = new Color();
-        Color colorStop = new Color();
-
         // Save graphics state so we can restore it at end.
         GraphicsState gs = e.Graphics.Save();
-        colorStop = Color.FromArgb(170, 196, 91);    // Outline color
-        colorStart = Color.FromArgb(63, 145, 108);    // Fill color
-        Color colorTrapizoidFillStart = new Color();
-        Color colorTrapizoidFillStop = new Color();
-        colorTrapizoidFillStart = this.colorTraceStart;
-        colorTrapizoidFillStop = this.colorTraceEnd;
+        Color colorStop = Color.FromArgb(170, 196, 91);    // Outline color
+        Color colorStart = Color.FromArgb(63, 145, 108);    // Fill color
         
         // The layers are stacked from the top plane down. Each translate moves past the layer just
         // drawn, so the translates must stay in this order. The planes use the trace colours
@@ -291,15 +277,15 @@ namespace DorsaNo
     // Start at the left, with view origin at the top middle
         // of the substrate. Effectively a strip line with GND at top and
         // bottom.
-    e.Graphics.TranslateTransform(-fWidthOfInfinitePlane / (float)2, 0);
+    e.Graphics.TranslateTransform(-fWidthOfInfinitePlane / 2, 0);
 
         PaintSingleSubstrate(e, 
                                 0,
                                 0, 
                                 (int)fWidthOfInfinitePlane, 
                                 fPlaneA1, 
-                                colorTrapizoidFillStart,
-                                colorTrapizoidFillStop);
+                                colorTraceStart,
+                                colorTraceEnd);
 
         e.Graphics.TranslateTransform(0, fPlaneA1);
 
@@ -347,8 +333,8 @@ namespace DorsaNo
                                 0, 
                                 (int)fWidthOfInfinitePlane, 
                                 fPlaneB1, 
-                                colorTrapizoidFillStart,
-                                colorTrapizoidFillStop);
+                                colorTraceStart,
+                                colorTraceEnd);
 
             // Restore graphics state.
             e.Graphics.Restore(gs);
@@ -368,7 +354,6 @@ namespace DorsaNo
             {
                 return;
             }
-            Graphics g = e.Graphics; // Graphis object.
             // Designate area for a rectangle filled with the gradient.
             System.Drawing.Rectangle r = new Rectangle();
             // Adding 0.5 before truncating rounds non-negative values to the nearest whole unit.
@@ -386,7 +371,7 @@ namespace DorsaNo
                                                        LinearGradientMode.Vertical);
 
             r.Inflate(-1, -1);
-            g.FillRectangle(colorGrad1, r);
+            e.Graphics.FillRectangle(colorGrad1, r);
             colorGrad1.Dispose();
         }
 
@@ -395,7 +380,6 @@ namespace DorsaNo
         protected void PaintTraces(PaintEventArgs e)
         {
             GraphicsState gs = e.Graphics.Save();
-            bool bSecondSignal = bSecondTrace;
             // Horizontal difference between the bottom and top widths of trace 1, used as a whole
             // to shift onto the top edge of a trapezoid by half of it. With widths 5 and 4 it is
             // 1, so the top edge starts 0.5 in from the bottom-left corner.
@@ -404,7 +388,7 @@ namespace DorsaNo
             // gap between traces is centred. With one trace, it starts half its own width to the
             // left so the trace itself is centred. With separation 5 that is +2.5; with width 5
             // alone it is -2.5.
-            float fLeftDropDist = bSecondSignal ? (fTraceSeparation / 2) : (-fTrace1Width1 / 2);    // Distance drop is below centerline
+            float fLeftDropDist = bSecondTrace ? (fTraceSeparation / 2) : (-fTrace1Width1 / 2);    // Distance drop is below centerline
 
             e.Graphics.TranslateTransform(fLeftDropDist, 0);
             PaintTrapizoid(e,
@@ -425,7 +409,7 @@ namespace DorsaNo
 
             e.Graphics.TranslateTransform(-fTrace2Sep / 2, fTraceHt);
 
-            if (bSecondSignal)
+            if (bSecondTrace)
             {
                 // Trace 2 sits left of trace 1. This steps back over the gap, then over trace 2's
                 // bottom width, leaving the origin at trace 2's bottom-left corner.
@@ -478,7 +462,7 @@ namespace DorsaNo
 
                 e.Graphics.TranslateTransform(-fTrace2Sep / 2, fTraceHt);
 
-                if (bSecondSignal)
+                if (bSecondTrace)
                 {
                     fTotalWidth += fTrace2Width1 + (fTraceSeparation);
                 }
@@ -521,7 +505,6 @@ namespace DorsaNo
                 colorStop,
                 LinearGradientMode.Vertical);
             // draw the trapezoid directly INSIDE the rectangle.
-            r.Height = -(r.Height);
 
             // The trapezoid is drawn upward (negative y) from its bottom-left corner. The top edge
             // is inset by half the width difference on each side, so a top width larger than the

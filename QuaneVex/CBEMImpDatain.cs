@@ -244,7 +244,6 @@ namespace QuaneVex
 
 
 					// Calculation single/odd/even
-					nNumber=0;
 					sw.WriteLine(sModeStr + BEMCalcData.nMode.ToString(m_myCInfo.NumberFormat));
 
 					// Track1 widths. Can overwrite

@@ -21,12 +21,11 @@ namespace DorsaNo.EFieldVoltage {
 
     // this function extracts coordinate and angle info for a single voltage on that contour
     private bool FillInNextPoint(CEVCollection evcRawData, int nContourIndex, float fX, float fY, float fV, float fEx, float fEy, float fE, float fAngle) {
-      int nRD = 0;
       this.Add(new CEVPoint { ptCoord = new PointF(fX, fY) }, fV, fEx, fEy, fE);
       int index = this.Count - 1;
       this[index].fAngle = fAngle;
       // Every contour point gets radial 0 whatever radial it came from.
-      this[index].nRadial = nRD;
+      this[index].nRadial = 0;
       this[index].nContour = nContourIndex;
       return true;
     } // end of FillInNextPoint
