@@ -460,7 +460,7 @@ namespace DorsaNo
 			for(int i2=1;i2<2;i2++)
 			{
 				bool bGotThemAll = false;
-				int nSecondATry = i2 + 1;
+				int nNextRadial = i2 + 1;
 				int i,n3;
 				for(i=0;i<m_EVData.Count;i++)
 				{
@@ -473,7 +473,7 @@ namespace DorsaNo
 				}
 				for(n3=i;n3<m_EVData.Count;n3++)
 				{
-					if(m_EVData[n3].nRadial == nSecondATry)
+					if(m_EVData[n3].nRadial == nNextRadial)
 					{
 						ptTriangle[2] = m_EVData[n3].ptCoord;
 						bGotThemAll = true;

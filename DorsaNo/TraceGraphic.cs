@@ -383,7 +383,7 @@ namespace DorsaNo
             // Horizontal difference between the bottom and top widths of trace 1, used as a whole
             // to shift onto the top edge of a trapezoid by half of it. With widths 5 and 4 it is
             // 1, so the top edge starts 0.5 in from the bottom-left corner.
-            float fTrace2Sep = fTrace1Width1 - fTrace1Width2;
+            float fTrace1WidthDiff = fTrace1Width1 - fTrace1Width2;
             // With two traces, trace 1 starts half the separation right of the centre line so the
             // gap between traces is centred. With one trace, it starts half its own width to the
             // left so the trace itself is centred. With separation 5 that is +2.5; with width 5
@@ -403,11 +403,11 @@ namespace DorsaNo
             // The next translate undoes this exactly, so later steps start again from the
             // bottom-left corner.
             e.Graphics.TranslateTransform(
-            (fTrace2Sep / 2),
+            (fTrace1WidthDiff / 2),
             (-fTraceHt));
             PaintConstructionLines(e, eDirection.Up, fTrace1Width2);
 
-            e.Graphics.TranslateTransform(-fTrace2Sep / 2, fTraceHt);
+            e.Graphics.TranslateTransform(-fTrace1WidthDiff / 2, fTraceHt);
 
             if (bSecondTrace)
             {
@@ -428,10 +428,10 @@ namespace DorsaNo
                 // This pair of shifts cancels out, so the origin stays at trace 2's bottom-left
                 // corner for the coplanar step below.
                 e.Graphics.TranslateTransform(
-                (fTrace2Sep / 2),
+                (fTrace1WidthDiff / 2),
                 (-fTraceHt));
 
-                e.Graphics.TranslateTransform(-fTrace2Sep / 2, fTraceHt);
+                e.Graphics.TranslateTransform(-fTrace1WidthDiff / 2, fTraceHt);
 
             }
             // The (int) cast means widths below 1 count as no coplanar ground traces at all.
@@ -442,7 +442,7 @@ namespace DorsaNo
                 // Reverse colors to get mirror effect.
                 PaintTrapizoid(e,
                                 fCoplanarWidth,
-                                fCoplanarWidth - fTrace2Sep,
+                                fCoplanarWidth - fTrace1WidthDiff,
                                 fTraceHt,
                                 colorTraceEnd,
                                 colorTraceStart);
@@ -453,14 +453,14 @@ namespace DorsaNo
                 // second-trace width added here.
                 float fTotalWidth = (fCoplanarWidth + (fCoplanarGndTraceSep * 2) + fTrace1Width1);
                 e.Graphics.TranslateTransform(
-                                (fTrace2Sep / 2),
+                                (fTrace1WidthDiff / 2),
                                 (-fTraceHt));
 
                 PaintConstructionLines(e,
                                         eDirection.Up,
-                                        fCoplanarWidth - fTrace2Sep);
+                                        fCoplanarWidth - fTrace1WidthDiff);
 
-                e.Graphics.TranslateTransform(-fTrace2Sep / 2, fTraceHt);
+                e.Graphics.TranslateTransform(-fTrace1WidthDiff / 2, fTraceHt);
 
                 if (bSecondTrace)
                 {
@@ -471,15 +471,15 @@ namespace DorsaNo
                 e.Graphics.TranslateTransform(fTotalWidth, 0);
                 PaintTrapizoid(e,
                                 fCoplanarWidth,
-                                fCoplanarWidth - fTrace2Sep,
+                                fCoplanarWidth - fTrace1WidthDiff,
                                 fTraceHt,
                                 colorTraceEnd,
                                 colorTraceStart);
                 e.Graphics.TranslateTransform(
-                                (fTrace2Sep / 2),
+                                (fTrace1WidthDiff / 2),
                                 (-fTraceHt));
 
-                e.Graphics.TranslateTransform(-fTrace2Sep / 2, fTraceHt);
+                e.Graphics.TranslateTransform(-fTrace1WidthDiff / 2, fTraceHt);
             }
             e.Graphics.Restore(gs);
         }
